@@ -262,12 +262,10 @@ namespace Dupcut
                     ListViewItemEx lvie = new ListViewItemEx();
                     lvie.Text = dr["CNT"].ToString();
                     lvie.SubItems.Add(dr["FNAME"].ToString());
-                    // The cast to Int32 assumes the query returns FSIZE as an int, while the file
-                    // rows hold it as a long.
-                    lvie.SubItems.Add(String.Format(@"{0:#,0}", (Int32)dr["FSIZE"]));
+                    lvie.SubItems.Add(String.Format(@"{0:#,0}", (long)dr["FSIZE"]));
                     lvie.Checked = true; // 初期状態はチェック有り
                     List<ListViewItemFile> lvifs = new List<ListViewItemFile>();
-                    foreach (dupcutDataSet.FILESRow drwFile in filesTableAdapter.GetFilesByNameSize(dr["FNAME"].ToString(), (Int32)dr["FSIZE"]).Rows)
+                    foreach (dupcutDataSet.FILESRow drwFile in filesTableAdapter.GetFilesByNameSize(dr["FNAME"].ToString(), (long)dr["FSIZE"]).Rows)
                     {
                         ListViewItemFile lvi = new ListViewItemFile();
                         lvi.DeletedFile = false;
@@ -653,6 +651,18 @@ namespace Dupcut
         {
             get { return this.lastcheck; }
             set { this.lastcheck = value; }
+        }
+    }
+
+    //--------------- Extended ListViewItem (group) ----------------
+    public class ListViewItemEx : ListViewItem
+    {
+        private object extObject;
+
+        public object ExtObject
+        {
+            get { return this.extObject; }
+            set { this.extObject = value; }
         }
     }
 }
