@@ -1,6 +1,11 @@
 using System;
+using System.Drawing;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
+using Dupcut.dupcutDataSetTableAdapters;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -28,11 +33,12 @@ namespace Dupcut.Tests
             Directory.Delete(this.root, true);
         }
 
-        private string Write(string relative, string content)
+        private string Write(string relative, string content, int year = 2024)
         {
             string path = Path.Combine(this.root, "data", relative);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, content);
+            File.SetLastWriteTime(path, new DateTime(year, 1, 1));
             return path;
         }
 
@@ -49,7 +55,34 @@ namespace Dupcut.Tests
 
         private ListView List(string name)
         {
-            return (ListView)this.form.Controls.Find(name, true)[0];
+            return (ListView)this.Find(name);
+        }
+
+        private Control Find(string name)
+        {
+            return this.form.Controls.Find(name, true)[0];
+        }
+
+        private void Click(string button)
+        {
+            ((Button)this.Find(button)).PerformClick();
+        }
+
+        private static string Row(ListViewItem item)
+        {
+            return string.Join("|", item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text));
+        }
+
+        private static ListViewItem Group(ListView groups, string fname)
+        {
+            return groups.Items.Cast<ListViewItem>().Single(i => fname == i.SubItems[1].Text);
+        }
+
+        // The form's own handlers for what only a user's mouse raises: a column click and the end of a resize.
+        private static void Raise(Control control, string method, EventArgs e)
+        {
+            control.GetType().GetMethod(method, System.Reflection.BindingFlags.NonPublic
+                | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { e });
         }
 
         [Fact]
@@ -66,6 +99,187 @@ namespace Dupcut.Tests
             Assert.Equal("3", group.Text);
             group.Selected = true;
             Assert.Equal(3, List("fileList").Items.Count);
+        }
+
+        [Theory]
+        [InlineData("size", "2|x.txt|3")]
+        [InlineData("name", "3|x.txt")]
+        public void GroupsByNameAndSizeOrByName(string mode, string expectedRow)
+        {
+            Write("d1/x.txt", "abc");
+            Write("d2/x.txt", "xyz");
+            Write("d3/x.txt", "abcd");
+
+            ListView groups = Show(mode);
+
+            ListViewItem group = (ListViewItem)Assert.Single(groups.Items);
+            Assert.Equal(expectedRow, Row(group));
+            group.Selected = true;
+            Assert.Equal(int.Parse(group.Text), List("fileList").Items.Count);
+        }
+
+        // d2/x.txt and d3/longer-x.txt share a hash (older/newer, shorter/longer name);
+        // d1/x.txt and d2/x.txt share a name (smaller/larger).
+        [Theory]
+        [InlineData("hash", "1", "d2/x.txt")]
+        [InlineData("hash", "2", "d3/longer-x.txt")]
+        [InlineData("name", "3", "d1/x.txt")]
+        [InlineData("name", "4", "d2/x.txt")]
+        [InlineData("hash", "5", "d3/longer-x.txt")]
+        [InlineData("hash", "6", "d2/x.txt")]
+        [InlineData("hash", "7", "")]
+        public void DelOptionChecksCopies(string mode, string delOption, string expectedChecked)
+        {
+            Write("d1/x.txt", "a", 2020);
+            Write("d2/x.txt", "abc", 2021);
+            Write("d3/longer-x.txt", "abc", 2022);
+
+            ListView groups = Show(mode, delOption);
+            ((ListViewItem)Assert.Single(groups.Items)).Selected = true;
+
+            Assert.Equal(expectedChecked, string.Join(",", List("fileList").Items.Cast<ListViewItemFile>()
+                .Where(f => f.Checked).Select(f => Path.GetFileName(f.Directory) + "/" + f.Filename)));
+        }
+
+        [Fact]
+        public void CheckAllAndUncheckAllSetEveryGroupRow()
+        {
+            Write("a1.txt", "a");
+            Write("a2.txt", "a");
+            Write("b1.txt", "b");
+            Write("b2.txt", "b");
+            ListView groups = Show("hash");
+
+            Click("btnUnchecked");
+            Assert.All(groups.Items.Cast<ListViewItem>(), g => Assert.False(g.Checked));
+            Click("btnChecked");
+            Assert.All(groups.Items.Cast<ListViewItem>(), g => Assert.True(g.Checked));
+        }
+
+        [Fact]
+        public void DeleteRemovesCheckedCopiesAndReloads()
+        {
+            string older = Write("d1/a.txt", "same", 2020);
+            string newer = Write("d2/a.txt", "same", 2021);
+            ListView groups = Show("hash", "1");
+            ((CheckBox)Find("chkDelFast")).Checked = true;
+
+            Click("btnDelete");
+
+            Assert.False(File.Exists(older));
+            Assert.True(File.Exists(newer));
+            Assert.Single(new FILESTableAdapter().GetFilesByName("a.txt").Rows);
+            Assert.Empty(groups.Items);
+        }
+
+        [Fact]
+        public void UncheckedGroupAndMenuWithoutSelectionDeleteNothing()
+        {
+            string older = Write("d1/a.txt", "same", 2020);
+            Write("d2/a.txt", "same", 2021);
+            ListView groups = Show("hash", "1");
+
+            Click("btnUnchecked");
+            Click("btnDelete");
+            groups.ContextMenuStrip.Items[0].PerformClick();
+
+            Assert.True(File.Exists(older));
+            Assert.Equal(2, new FILESTableAdapter().GetFilesByName("a.txt").Rows.Count);
+            Assert.Single(groups.Items);
+        }
+
+        [Fact]
+        public void ContextMenuDeletesSelectedGroupOnly()
+        {
+            string x1 = Write("d1/x.txt", "a");
+            Write("d2/x.txt", "abc");
+            Write("d3/x.txt", "xyz");
+            string y1 = Write("d1/y.txt", "a");
+            Write("d2/y.txt", "ab");
+            ListView groups = Show("name", "3");
+            ToolStripItem menuDelete = groups.ContextMenuStrip.Items[0];
+
+            Group(groups, "x.txt").Selected = true;
+            menuDelete.PerformClick();
+            Assert.False(File.Exists(x1));
+            Assert.True(File.Exists(y1));
+            Assert.Equal(2, List("fileList").Items.Count);
+
+            ListViewItem y = Group(groups, "y.txt");
+            y.Selected = true;
+            menuDelete.PerformClick();
+            Assert.False(File.Exists(y1));
+            Assert.DoesNotContain(y, groups.Items.Cast<ListViewItem>());
+            Assert.Empty(List("fileList").Items);
+        }
+
+        [Fact]
+        public void ColumnClickSortsCountsAsNumbersThenReverses()
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                Write("ten" + i + ".txt", "ten");
+                Write("nine" + i + ".txt", 9 > i ? "nine" : "single");
+            }
+            ListView groups = Show("hash");
+
+            Raise(groups, "OnColumnClick", new ColumnClickEventArgs(0));
+            Assert.Equal(new[] { "9", "10" }, groups.Items.Cast<ListViewItem>().Select(g => g.Text));
+            Raise(groups, "OnColumnClick", new ColumnClickEventArgs(0));
+            Assert.Equal(new[] { "10", "9" }, groups.Items.Cast<ListViewItem>().Select(g => g.Text));
+        }
+
+        [Theory]
+        [InlineData("Long", "9,999", "10,000")]
+        [InlineData("DateTime", "12/01/2024 10:00:00", "01/02/2025 09:00:00")]
+        public void SorterComparesSizesAndDatesByValue(string mode, string smaller, string larger)
+        {
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            ListViewColumnSorter sorter = new ListViewColumnSorter(0, SortOrder.Ascending,
+                (ListViewColumnSorter.ComparerMode)Enum.Parse(typeof(ListViewColumnSorter.ComparerMode), mode));
+
+            Assert.True(0 > sorter.Compare(new ListViewItem(smaller), new ListViewItem(larger)));
+        }
+
+        [Fact]
+        public void ResizeFitsSplitListsButNotBelowMinimum()
+        {
+            Write("a.txt", "a");
+            Show();
+            Control split = Find("spCont");
+
+            this.form.Size = new Size(900, 600);
+            Raise(this.form, "OnResizeEnd", EventArgs.Empty);
+            Assert.Equal(new Size(876, 530), split.Size);
+
+            this.form.Size = new Size(500, 300);
+            Raise(this.form, "OnResizeEnd", EventArgs.Empty);
+            Assert.Equal(new Size(676, 400), split.Size);
+        }
+
+        [Fact]
+        public void CloseButtonClosesWindow()
+        {
+            Write("a.txt", "a");
+            Show();
+
+            Click("btnClose");
+
+            Assert.False(this.form.Visible);
+        }
+
+        [Fact]
+        public void StartWithoutFolderFailsAndSecondStartReplacesRows()
+        {
+            Write("a.txt", "same");
+            Write("b.txt", "same");
+            string[] args = { Path.Combine(this.root, "data") };
+            Program.Start(args).Dispose();
+
+            Assert.Equal(1, Program.Main(new string[0]));
+            Program.Start(args).Dispose();
+
+            Assert.Equal(2L, new FILESTableAdapter().GetHashs().Rows[0]["CNT"]);
         }
     }
 }
