@@ -112,11 +112,16 @@ namespace Dupcut
                 {
                     if (lvi.Checked && !lvi.DeletedFile)
                     {
-                        // With AllDialogs the shell asks for confirmation on each file.
-                        FileSystem.DeleteFile(
-                            lvi.Directory + "\\" + lvi.Filename,
-                            UIOption.AllDialogs,
-                            RecycleOption.SendToRecycleBin);
+                        // With AllDialogs the shell asks for confirmation on each file. A file already
+                        // gone from disk is not sent again.
+                        if (File.Exists(lvi.Directory + "\\" + lvi.Filename))
+                        {
+                            FileSystem.DeleteFile(
+                                lvi.Directory + "\\" + lvi.Filename,
+                                UIOption.AllDialogs,
+                                RecycleOption.SendToRecycleBin,
+                                UICancelOption.DoNothing);
+                        }
                         // The file counts as gone only when it no longer exists on disk. If the
                         // user cancels the dialog or the delete fails, the database row and the
                         // list entry stay as they are.
@@ -291,7 +296,7 @@ namespace Dupcut
                 lvwColumnSorter.ColumnModes = new ListViewColumnSorter.ComparerMode[3] { 
                     ListViewColumnSorter.ComparerMode.Integer, 
                     ListViewColumnSorter.ComparerMode.String, 
-                    ListViewColumnSorter.ComparerMode.Integer };
+                    ListViewColumnSorter.ComparerMode.Long };
             }
 
             if (this.radFile)
@@ -344,7 +349,7 @@ namespace Dupcut
                     ListViewColumnSorter.ComparerMode.String, 
                     ListViewColumnSorter.ComparerMode.String, 
                     ListViewColumnSorter.ComparerMode.String,
-                    ListViewColumnSorter.ComparerMode.Integer,
+                    ListViewColumnSorter.ComparerMode.Long,
                     ListViewColumnSorter.ComparerMode.DateTime };
 
             // The sorters are attached after the items are filled.
@@ -502,10 +507,14 @@ namespace Dupcut
                     {
                         if (lvi.Checked && !lvi.DeletedFile)
                         {
-                            FileSystem.DeleteFile(
-                                lvi.Directory + "\\" + lvi.Filename,
-                                uiMode,
-                                RecycleOption.SendToRecycleBin);
+                            if (File.Exists(lvi.Directory + "\\" + lvi.Filename))
+                            {
+                                FileSystem.DeleteFile(
+                                    lvi.Directory + "\\" + lvi.Filename,
+                                    uiMode,
+                                    RecycleOption.SendToRecycleBin,
+                                    UICancelOption.DoNothing);
+                            }
                             // The database row is removed only after the file is confirmed
                             // missing, so the database and the disk stay in step even when a
                             // delete is refused.

@@ -81,9 +81,7 @@ namespace Dupcut
 					int iX = int.Parse(listviewX.SubItems[ColumnToSort].Text.Replace(",",""));
 					int iY = int.Parse(listviewY.SubItems[ColumnToSort].Text.Replace(",",""));
 
-					// The raw difference is returned here. It can overflow for operands far apart,
-					// for example int.MaxValue minus -1 wraps to a negative number.
-					compareResult = iX - iY;
+					compareResult = iX.CompareTo(iY);
 					break;
 				case ComparerMode.DateTime:
 					compareResult = DateTime.Compare(

@@ -161,14 +161,18 @@ namespace Dupcut.Tests
         {
             string older = Write("d1/a.txt", "same", 2020);
             string newer = Write("d2/a.txt", "same", 2021);
+            string gone = Write("d1/b.txt", "b", 2020);
+            Write("d2/b.txt", "b", 2021);
             ListView groups = Show("hash", "1");
             ((CheckBox)Find("chkDelFast")).Checked = true;
+            File.Delete(gone);
 
             Click("btnDelete");
 
             Assert.False(File.Exists(older));
             Assert.True(File.Exists(newer));
             Assert.Single(new FILESTableAdapter().GetFilesByName("a.txt").Rows);
+            Assert.Single(new FILESTableAdapter().GetFilesByName("b.txt").Rows);
             Assert.Empty(groups.Items);
         }
 
@@ -207,8 +211,9 @@ namespace Dupcut.Tests
 
             ListViewItem y = Group(groups, "y.txt");
             y.Selected = true;
+            File.Delete(y1);
             menuDelete.PerformClick();
-            Assert.False(File.Exists(y1));
+            Assert.Single(new FILESTableAdapter().GetFilesByName("y.txt").Rows);
             Assert.DoesNotContain(y, groups.Items.Cast<ListViewItem>());
             Assert.Empty(List("fileList").Items);
         }
@@ -227,6 +232,29 @@ namespace Dupcut.Tests
             Assert.Equal(new[] { "9", "10" }, groups.Items.Cast<ListViewItem>().Select(g => g.Text));
             Raise(groups, "OnColumnClick", new ColumnClickEventArgs(0));
             Assert.Equal(new[] { "10", "9" }, groups.Items.Cast<ListViewItem>().Select(g => g.Text));
+        }
+
+        [Fact]
+        public void ColumnClickSortsSizesOverTwoGiB()
+        {
+            dupcutDataSet.FILESDataTable files = new dupcutDataSet.FILESDataTable();
+            foreach (string dir in new[] { "d1", "d2" })
+            {
+                files.Rows.Add(dir, "big.bin", 3000000000L, "B", DateTime.Now, DateTime.Now);
+                files.Rows.Add(dir, "small.bin", 5L, "S", DateTime.Now, DateTime.Now);
+            }
+            new FILESTableAdapter().ReplaceFiles(files);
+            this.form = new DupDeleteListForm();
+            this.form.RadFileSize = true;
+            this.form.Show();
+            Application.DoEvents();
+            ListView groups = List("fileGroup");
+
+            Raise(groups, "OnColumnClick", new ColumnClickEventArgs(2));
+            Assert.Equal(new[] { "small.bin", "big.bin" }, groups.Items.Cast<ListViewItem>().Select(g => g.SubItems[1].Text));
+            Group(groups, "big.bin").Selected = true;
+            Raise(List("fileList"), "OnColumnClick", new ColumnClickEventArgs(3));
+            Assert.Equal(2, List("fileList").Items.Count);
         }
 
         [Theory]
