@@ -209,7 +209,6 @@ namespace Dupcut
             fileGroup.Clear();
             fileList.Clear();
 
-            int cnt = filesTableAdapter.GetHashs().Rows.Count;
             fileGroup.Columns.Add("重複数");
             fileGroup.Columns.Add("ファイル名");
 
@@ -260,8 +259,7 @@ namespace Dupcut
 
             if (this.radFileSize)
             {
-                ColumnHeader fg0_2 = fileGroup.Columns.Add("ファイルサイズ");
-                fg0_2.TextAlign = HorizontalAlignment.Right;
+                fileGroup.Columns.Add("ファイルサイズ").TextAlign = HorizontalAlignment.Right;
                 foreach (DataRow dr in this.filesTableAdapter.GetFileNameSizes().Rows)
                 {
                     ListViewItemEx lvie = new ListViewItemEx();
@@ -340,8 +338,7 @@ namespace Dupcut
             fileList.Columns.Add("削除");
             fileList.Columns.Add("ディレクトリ");
             fileList.Columns.Add("ファイル");
-            ColumnHeader fl_3 = fileList.Columns.Add("サイズ");
-            fl_3.TextAlign = HorizontalAlignment.Right;
+            fileList.Columns.Add("サイズ").TextAlign = HorizontalAlignment.Right;
             fileList.Columns.Add("日付");
 
             // ソートモード設定
