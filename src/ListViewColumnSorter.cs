@@ -42,7 +42,7 @@ namespace Dupcut
 			// in effect.
 			if (columnModes != null && columnModes.Length > ColumnToSort)
 			{
-				compareMode = this.columnModes[(int)ColumnToSort];
+				compareMode = this.columnModes[ColumnToSort];
 			}
 
 			compareResult = 0;
