@@ -12,12 +12,12 @@ using Xunit;
 
 namespace Dupcut.Tests
 {
-    public class JobTests : IDisposable
+    public class DupcutTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "dupcut-" + Guid.NewGuid().ToString("N"));
         private DupDeleteListForm form;
 
-        public JobTests()
+        public DupcutTests()
         {
             Directory.CreateDirectory(this.root);
             // The connection string points at |DataDirectory|dupcut.db: each test gets a database of its own.
